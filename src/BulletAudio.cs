@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class BulletAudio : MonoBehaviour {
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }      
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class EndFlag : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	// detect the trigger
+	void OnTriggerEnter (Collider col) 
+	{
+		string tempString = col.transform.tag;
+		// This checks the other collider's tag. Only entering something tagged EndFlag completes
+		// mission 2.
+		if (tempString == "EndFlag") 
+		{
+			Level2Manager.mission2Complete = true;
+		}
+	}
+}
