@@ -61,6 +61,7 @@ public class Level2Manager : MonoBehaviour {
         Time.timeScale = 1.0f;
         raceTimer = 20;
         wayPointCount = 0;
+        wayPointFail = false;
         gameEnding = false;
 
     }

@@ -111,14 +111,20 @@ public class MissionManager : MonoBehaviour {
             missionPanel.SetActive(true);
             mission1.SetActive(true);
             mission1.GetComponent<Mission1>().StartMission();
-            gameManager.GetComponent<GameManager>().ExitVehicle();
+            if (GameManager.inVehicle)
+            {
+                gameManager.GetComponent<GameManager>().ExitVehicle();
+            }
 
         }
         if (currentSelectdMission == "Mission2")
         {
             missionPanel.SetActive(true);
             mission2.SetActive(true);
-            gameManager.GetComponent<GameManager>().ExitVehicle();
+            if (GameManager.inVehicle)
+            {
+                gameManager.GetComponent<GameManager>().ExitVehicle();
+            }
         }
         if (currentSelectdMission == "Race1")
         {

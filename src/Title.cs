@@ -74,13 +74,14 @@ public class Title : MonoBehaviour {
     public void MissionsIn()
     {
 
+        missionsPanelAnim.Play("MissionsIn");
 
     }
 
     public void MissionsOut()
     {
 
-
+        missionsPanelAnim.Play("MissionsOut");
 
     }
 

@@ -22,6 +22,7 @@ public class VanScript : MonoBehaviour {
 
             Destroy(col.transform.gameObject);
             Mission1.vanEnd = true;
+            Level1Manager.vanEnd = true;
             Invoke("Kill", 1f);
 
         }
