@@ -57,9 +57,9 @@ public static partial class Game
         Component target = Host.SceneObjects().Where(go => go.activeInHierarchy)
             .SelectMany(go => go.GetComponents<Component>())
             .FirstOrDefault(c => c.GetType().Name == parts[0]);
-        if (target == null)
+        if (target == null || target.GetType().GetMethods().All(method => method.Name != parts[1]))
         {
-            Console.WriteLine("no active " + parts[0]);
+            Console.WriteLine("no active " + words[1]);
             return;
         }
         Host.Tap(target, parts[1], words.Length > 2 ? words[2] : null);
