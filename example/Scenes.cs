@@ -8,7 +8,7 @@ using UnityStandardAssets.Effects;
 /// </summary>
 public static partial class Game
 {
-    static GameObject player, playerCamera, car, gameManager;
+    static GameObject player, playerCamera, car;
 
     static void Begin()
     {
@@ -205,7 +205,7 @@ public static partial class Game
         car.GetComponent<VehicleScript>().isCar = true;
         Vehicle("Truck", new Vector3(-20, 0, 0), new Vector3(3, 3, 8), 4).GetComponent<VehicleScript>().isTruck = true;
 
-        gameManager = Obj("GameManager", Vector3.zero);
+        GameObject gameManager = Obj("GameManager", Vector3.zero);
         GameManager manager = gameManager.AddComponent<GameManager>();
         manager.player = player;
         manager.playerCamera = playerCamera;
