@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
     public int currentSpawn;
 
     /// <summary>
-    /// This is static and Start does not reset it, so the count carries across scene reloads.
+    /// This is static, so Start resets it and each scene load spawns its own police.
     /// </summary>
     public static float spawnCount;
 
@@ -67,6 +67,7 @@ public class GameManager : MonoBehaviour
         // Statics survive scene reloads, so they are reset here.
         currentTarget = player;
         currentSpawn = 0;
+        spawnCount = 0;
 
         StartCoroutine("SpawnCharacter");
     }

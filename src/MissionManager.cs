@@ -44,6 +44,7 @@ public class MissionManager : MonoBehaviour {
     void Start()
     {
         missionPanelActive = false;
+        currentSelectdMission = string.Empty;
             
     }
 

@@ -24,6 +24,7 @@ public class Race1 : MonoBehaviour
 		playerHealth = player.GetComponent<DonePlayerHealth> ();
 
         timer = 15;
+		finished = false;
 		raceTime = 0;
 		waypointCount = 13;
 
@@ -145,6 +146,8 @@ public class Race1 : MonoBehaviour
 	public void Reset()
 	{
         timer = 15;
+		raceTime = 0;
+		waypointCount = 13;
 		missionStarted = false;
 		finished = false;
 		gameObject.SetActive (false);

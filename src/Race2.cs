@@ -20,6 +20,7 @@ public class Race2 : MonoBehaviour
 		playerHealth = player.GetComponent<DonePlayerHealth> ();
 
 		timer = 0;
+		finished = false;
 
 		if (!PlayerPrefs.HasKey ("Race2Best"))
 		{
@@ -104,5 +105,9 @@ public class Race2 : MonoBehaviour
 		missionStarted = false;
 		finished = false;
 		gameObject.SetActive (false);
+
+		foreach (Transform child in transform) {
+			child.gameObject.SetActive (true);
+		}
 	}
 }

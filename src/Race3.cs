@@ -24,6 +24,7 @@ public class Race3 : MonoBehaviour
 		playerHealth = player.GetComponent<DonePlayerHealth> ();
 
 		timer = 10;
+		finished = false;
 		raceTime = 0;
 		waypointCount = 12;
 
@@ -145,6 +146,8 @@ public class Race3 : MonoBehaviour
 	public void Reset()
 	{
 		timer = 10;
+		raceTime = 0;
+		waypointCount = 12;
 		missionStarted = false;
 		finished = false;
 		gameObject.SetActive (false);

@@ -43,6 +43,7 @@ public class Race4 : MonoBehaviour
         playerHealth = player.GetComponent<DonePlayerHealth>();
 
         timer = 10f;
+        finished = false;
         raceTime = 0f;
         // This overrides the field initializer of 12. A finish counts only if this reaches 0 or
         // below, so the track needs 13 active Race4Waypoint triggers.
@@ -185,6 +186,8 @@ public class Race4 : MonoBehaviour
     public void Reset()
     {
         timer = 10f;
+        raceTime = 0f;
+        waypointCount = 13;
         missionStarted = false;
         finished = false;
 

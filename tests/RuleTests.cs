@@ -40,7 +40,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void PoliceSpawnInTurnUpToFifteenAcrossReloads()
+    public void PoliceSpawnInTurnUpToFifteenEachLoad()
     {
         Launch(1);
         Do("wait 3.1");
@@ -49,8 +49,8 @@ public class RuleTests : Play
 
         Do("wait 14");
         Assert.Equal(15, Count("Police(Clone)"));
-        Do("tap GameManager.Retry", "wait 2");
-        Assert.Equal(0, Count("Police(Clone)"));
+        Do("tap GameManager.Retry", "wait 3.1");
+        Assert.Equal(4, Count("Police(Clone)"));
     }
 
     [Fact]
@@ -170,7 +170,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void RaceBestTimesAreKeptWhenLower()
+    public void RaceBestTimesAreKeptWhenLowerAndASecondPlayStartsClean()
     {
         Launch(1);
         PlayerPrefs.SetFloat("Race1Best", 0.5f);
@@ -181,6 +181,11 @@ public class RuleTests : Play
         Assert.Equal("Finished", Text("missionCompleteHeader"));
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("Race1Best"));
 
+        Do("tap MissionManager.MissionFinished", "move Car 0 0 29", "wait 0.06", "tap MissionManager.MissionStart", "wait 0.06");
+        Assert.InRange(Get<Race1>("Race1Course").raceTime, 0f, 0.1f);
+        Drive(1000, 300);
+        Assert.Equal("Failed Race", Text("missionCompleteHeader"));
+
         Launch(1);
         PlayerPrefs.SetFloat("Race2Best", 1f);
         Select(0, 59);
@@ -188,6 +193,15 @@ public class RuleTests : Play
         Drive(1300, 300);
         Assert.Equal("Best: 00:01", Text("endBestTime"));
         Assert.Equal(1f, PlayerPrefs.GetFloat("Race2Best"));
+
+        Do("tap MissionManager.MissionFinished", "move Car 0 0 59", "wait 0.06", "tap MissionManager.MissionStart", "wait 0.06");
+        Drive(1300, 300);
+        Assert.True(Shown("missionFinishPanel"));
+
+        Do("key escape", "wait 0.06", "tap Title.Play", "wait 0.06");
+        Select(0, 59);
+        Assert.True(Get<Race2>("Race2Course").missionStarted);
+        Assert.False(Shown("missionFinishPanel"));
     }
 
     [Fact]
@@ -291,7 +305,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void EndFlagNeedsEveryWaypointAndRetryStartsClean()
+    public void EndFlagNeedsEveryWaypointAndEachLoadStartsClean()
     {
         Launch(3);
         EnterCar();
@@ -312,6 +326,11 @@ public class RuleTests : Play
         Do("wait 20.1");
         Assert.Equal("Out of time. Must go faster", Text("gameOverReason"));
         Assert.Equal(1, AdmobAd.interstitialRequests);
+        Launch(1);
+        Do("wait 0.1", "move Player 0 0 29", "wait 0.06", "tap MissionManager.MissionDialogDeActive", "key escape", "wait 0.06", "tap Title.Level2", "wait 0.06");
+        EnterCar();
+        Drive(10, 30, 60, 90, 120, 150, 180, 210, 240, 270, 300, 330, 360, 390, 420);
+        Assert.Equal("Mission Complete", Text("mission1"));
     }
 
     [Fact]
