@@ -81,7 +81,7 @@ public class Mission1 : MonoBehaviour {
         playerHealth = player.GetComponent<DonePlayerHealth>();
 
         mission1Stage = 0;
-        PlayerPrefs.SetFloat("Mission1Best", 10000f);
+        if (!PlayerPrefs.HasKey("Mission1Best")) PlayerPrefs.SetFloat("Mission1Best", 10000f);
 
         vanEnd = false;
         vanStartPos = yellowVan.position;

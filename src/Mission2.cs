@@ -44,7 +44,7 @@ public class Mission2 : MonoBehaviour {
         playerHealth = player.GetComponent<DonePlayerHealth>();
 
         timer = 0;
-        PlayerPrefs.SetFloat("Mission2Best", 0f);
+        if (!PlayerPrefs.HasKey("Mission2Best")) PlayerPrefs.SetFloat("Mission2Best", 0f);
 
         if (!PlayerPrefs.HasKey("Mission2Best"))
         {

@@ -48,7 +48,7 @@ public class Race2 : MonoBehaviour
 	{
 		if (missionStarted) {
 			if (!finished) {
-				timer += 50f * Time.deltaTime;
+				timer += 1f * Time.deltaTime;
 
 				System.TimeSpan t = System.TimeSpan.FromSeconds (timer);
 				string displayTime = string.Format ("{0:00}:{1:00}", t.Minutes, t.Seconds);

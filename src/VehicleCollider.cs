@@ -15,7 +15,7 @@ public class VehicleCollider : MonoBehaviour {
     void OnTriggerStay(Collider col)
     {
 
-        if (col.transform.tag == "Vehicle")
+        if (col.transform.tag == "Vehicle" && !GameManager.inVehicle)
         {
 
             Debug.Log("Vehicle: " + col.transform.root.name);
@@ -39,8 +39,11 @@ public class VehicleCollider : MonoBehaviour {
     void OnTriggerExit(Collider col)
     {
 
-        col.transform.root.tag = "Vehicle";
-        GameManager.vehicle = null;
+        if (col.transform.root.gameObject == GameManager.vehicle && !GameManager.inVehicle)
+        {
+            col.transform.root.tag = "Vehicle";
+            GameManager.vehicle = null;
+        }
 
     }
 

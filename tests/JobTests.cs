@@ -180,11 +180,11 @@ public class JobTests : Play
         Launch(1);
         Select(0, 59);
         EnterCar();
+        Do("wait 2");
         Drive(1300, 300);
         Assert.Equal("Finished", Text("missionCompleteHeader"));
-        float best = PlayerPrefs.GetFloat("Race2Best");
-        Assert.InRange(best, 5f, 15f);
-        Assert.Equal("Race Time: 00:" + ((int)best).ToString("00"), Text("missionCompleteText"));
+        Assert.InRange(PlayerPrefs.GetFloat("Race2Best"), 2f, 3f);
+        Assert.Equal("Race Time: 00:02", Text("missionCompleteText"));
     }
 
     [Fact]
@@ -214,6 +214,10 @@ public class JobTests : Play
         Assert.Equal("Mission 1 Complete", Text("missionCompleteHeader"));
         Assert.Equal("Mission Time: 00:12", Text("missionCompleteText"));
         Assert.Equal("Best Mission Time: 00:12", Text("endBestTime"));
+
+        Do("key escape", "wait 0.06", "tap Title.Play");
+        Select(-1000, -1);
+        Assert.Equal("Best: 00:12", Text("bestTime"));
     }
 
     [Fact]
@@ -229,6 +233,10 @@ public class JobTests : Play
         Assert.Equal("Mission Over", Text("missionCompleteHeader"));
         Assert.Equal("You Lasted: 00:02", Text("missionCompleteText"));
         Assert.InRange(PlayerPrefs.GetFloat("Mission2Best"), 2f, 3f);
+
+        Do("key escape", "wait 0.06", "tap Title.Play");
+        Select(30, 59);
+        Assert.Equal("Best: 00:02", Text("bestTime"));
     }
 
     [Fact]

@@ -102,6 +102,14 @@ public class RuleTests : Play
         Do("move Car 10 0 0", "wait 0.06");
         Assert.Equal("Vehicle", Obj("Car").tag);
         Assert.Null(GameManager.vehicle);
+
+        Do("move Player -50 0 -50", "wait 0.06", "move Player 0 0 0", "wait 0.06");
+        Assert.Equal("Player", Obj("Player").tag);
+        EnterCar();
+        Do("move Truck -50 0 -50", "move Car -50 0 -45", "wait 0.06", "move Truck -20 0 0", "move Car 10 0 0", "wait 0.06");
+        Do("tap GameManager.ExitVehicle", "wait 0.06");
+        Assert.Equal("Vehicle", Obj("Car").tag);
+        Near(new Vector3(6, 0, 0), Obj("Player").transform.position);
     }
 
     [Fact]
@@ -190,6 +198,7 @@ public class RuleTests : Play
         PlayerPrefs.SetFloat("Race2Best", 1f);
         Select(0, 59);
         EnterCar();
+        Do("wait 2");
         Drive(1300, 300);
         Assert.Equal("Best: 00:01", Text("endBestTime"));
         Assert.Equal(1f, PlayerPrefs.GetFloat("Race2Best"));
