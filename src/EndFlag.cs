@@ -15,10 +15,9 @@ public class EndFlag : MonoBehaviour {
 	// detect the trigger
 	void OnTriggerEnter (Collider col) 
 	{
-		string tempString = col.transform.tag;
 		// This checks the other collider's tag. Only entering something tagged EndFlag completes
 		// mission 2.
-		if (tempString == "EndFlag") 
+		if (col.transform.tag == "EndFlag") 
 		{
 			Level2Manager.mission2Complete = true;
 		}
